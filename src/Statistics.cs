@@ -1,0 +1,19 @@
+/// <summary>
+/// Values count up from 1, so inserting or reordering members renumbers every later statistic.
+/// </summary>
+public enum Statistics
+{
+	STAT_FISHES_CAUGHT = 1,
+	STAT_COMPETITIONS_PLAYED,
+	STAT_COMPETITIONS_WON,
+	STAT_MONEY_EARNED,
+	STAT_HOLES_DRILLED,
+	STAT_SPECIES_MASK,
+	STAT_GEAR_ACQUIRED,
+	STAT_BAITS_USED,
+	STAT_MONEY_FROM_SELLING,
+	STAT_LOST_FISH,
+	STAT_FISHES_IN_SINGLE_COMP,
+	STAT_SPECIES_COUNT,
+	STAT_FISHED_FROM_MAP
+}
