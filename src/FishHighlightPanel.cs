@@ -1,0 +1,6 @@
+using UnityEngine;
+
+//The caught fish panel
+public class FishHighlightPanel : MonoBehaviour
+{
+}

@@ -1,0 +1,7 @@
+namespace Cosmos
+{
+    public static class Game
+    {
+        public static Competition CurrentCompetition;
+    }
+}

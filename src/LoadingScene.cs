@@ -1,0 +1,9 @@
+using IceEngine;
+
+public class LoadingScene : GameScreen
+{
+    public static void Load()
+    {
+        ScreenManager.Instance.PushScene("LoadingScene");
+    }
+}

@@ -1,0 +1,7 @@
+public enum Season
+{
+	Winter,
+	Spring,
+	Summer,
+	Autumn
+}

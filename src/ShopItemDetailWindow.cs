@@ -1,0 +1,6 @@
+using UnityEngine;
+
+//Marks an open shop item detail window
+public class ShopItemDetailWindow : MonoBehaviour
+{
+}
