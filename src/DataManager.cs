@@ -6,11 +6,7 @@ using System.Linq;
 //The player's data: the counts of each statistic, stored by the statistic's number
 public class DataManager
 {
-    private static DataManager instance;
-
-    public static DataManager Instance {
-        get { return instance ?? (instance = new DataManager()); }
-    }
+    public static readonly DataManager Instance = new DataManager();
 
     public readonly Dictionary<Statistics, int> Stats = new Dictionary<Statistics, int>();
 

@@ -7,27 +7,12 @@ using Valve.VR;
 
 namespace Valve.VR
 {
-    public enum EVRButtonId
-    {
-        k_EButton_Axis0 = 32
-    }
+    public enum EVRButtonId { k_EButton_Axis0 = 32 }
 }
 
-public struct VRControllerAxis_t
-{
-    public float x, y;
-}
-
-public struct VRControllerState_t
-{
-    public VRControllerAxis_t rAxis0;
-}
-
-public struct ClickedEventArgs
-{
-    public uint controllerIndex;
-    public float padX, padY;
-}
+public struct VRControllerAxis_t { public float x, y; }
+public struct VRControllerState_t { public VRControllerAxis_t rAxis0; }
+public struct ClickedEventArgs { public float padX, padY; }
 
 public delegate void ClickedEventHandler(object sender, ClickedEventArgs e);
 
@@ -41,15 +26,12 @@ public class SteamVR_TrackedController : MonoBehaviour
     void Update()
     {
         SteamVR_Controller.Device device = SteamVR_Controller.Input((int)controllerIndex);
-        controllerState.rAxis0.x = device.padX;
-        controllerState.rAxis0.y = device.padY;
-        var e = new ClickedEventArgs { controllerIndex = controllerIndex, padX = device.padX, padY = device.padY };
+        (controllerState.rAxis0.x, controllerState.rAxis0.y) = (device.padX, device.padY);
+        var e = new ClickedEventArgs { padX = device.padX, padY = device.padY };
         if (device.menu && !menu) MenuButtonClicked?.Invoke(this, e);
         if (device.trigger != trigger) (device.trigger ? TriggerClicked : TriggerUnclicked)?.Invoke(this, e);
         if (device.pad != pad) (device.pad ? PadClicked : PadUnclicked)?.Invoke(this, e);
-        menu = device.menu;
-        trigger = device.trigger;
-        pad = device.pad;
+        (menu, trigger, pad) = (device.menu, device.trigger, device.pad);
     }
 }
 
@@ -73,16 +55,12 @@ public static class SteamVR_Controller
     }
 }
 
-public class SteamVR_Camera : MonoBehaviour
-{
-    public Transform origin, head, offset;
-}
+public class SteamVR_Camera : MonoBehaviour { public Transform origin, head, offset; }
 
 public static class SteamVR_Render
 {
     static SteamVR_Camera top;
 
-    // The camera rig: head and offset under origin; the headset's pose moves head.
     public static SteamVR_Camera Top()
     {
         if (!top)
@@ -93,9 +71,7 @@ public static class SteamVR_Render
             head.transform.SetParent(origin.transform);
             offset.transform.SetParent(origin.transform);
             top = head.AddComponent<SteamVR_Camera>();
-            top.origin = origin.transform;
-            top.head = head.transform;
-            top.offset = offset.transform;
+            (top.origin, top.head, top.offset) = (origin.transform, head.transform, offset.transform);
         }
         return top;
     }

@@ -10,19 +10,10 @@ namespace UnityEngine
     public struct Ray
     {
         public Vector3 origin, direction;
-        public Ray(Vector3 origin, Vector3 direction)
-        {
-            this.origin = origin;
-            this.direction = direction.normalized;
-        }
+        public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
     }
 
-    public struct RaycastHit
-    {
-        public Transform transform;
-        public Vector3 point;
-        public float distance;
-    }
+    public struct RaycastHit { public Transform transform; public Vector3 point; public float distance; }
 
     public abstract class Collider : Component
     {
@@ -80,11 +71,8 @@ namespace UnityEngine
             float near = float.NegativeInfinity, far = float.PositiveInfinity;
             for (int i = 0; i < 3; i++)
             {
-                if (Math.Abs(d[i]) < 1e-8f)
-                {
-                    if (Math.Abs(o[i]) > h[i]) return -1;
-                    continue;
-                }
+                if (Math.Abs(d[i]) < 1e-8f && Math.Abs(o[i]) > h[i]) return -1;
+                if (Math.Abs(d[i]) < 1e-8f) continue;
                 float t1 = (-h[i] - o[i]) / d[i], t2 = (h[i] - o[i]) / d[i];
                 near = Math.Max(near, Math.Min(t1, t2));
                 far = Math.Min(far, Math.Max(t1, t2));
@@ -139,11 +127,7 @@ namespace UnityEngine
                 for (int j = i + 1; j < all.Count; j++)
                     if ((all[i].isTrigger || all[j].isTrigger) && all[i].Overlaps(all[j])) now.Add((all[i], all[j]));
             foreach ((Collider a, Collider b) in now)
-                if (!touching.Contains((a, b)))
-                {
-                    Enter(a, b);
-                    Enter(b, a);
-                }
+                if (!touching.Contains((a, b))) { Enter(a, b); Enter(b, a); }
             touching.Clear();
             touching.UnionWith(now);
         }

@@ -16,10 +16,7 @@ namespace UnityEngine.Events
 
         public void AddListener(UnityAction call) => calls.Add(call);
 
-        public void Invoke()
-        {
-            foreach (UnityAction call in calls.ToArray()) call();
-        }
+        public void Invoke() { foreach (UnityAction call in calls.ToArray()) call(); }
 
         // A cloned object's event calls the clones of the objects that the original's called.
         internal UnityEvent Copy(Dictionary<Object, Object> map)
@@ -36,10 +33,7 @@ namespace UnityEngine.EventSystems
 {
     public class EventSystem : MonoBehaviour { }
 
-    public class PointerEventData
-    {
-        public PointerEventData(EventSystem eventSystem) { }
-    }
+    public class PointerEventData { public PointerEventData(EventSystem eventSystem) { } }
 }
 
 namespace UnityEngine.UI
@@ -50,10 +44,7 @@ namespace UnityEngine.UI
         public void OnPointerClick(PointerEventData eventData) => onClick.Invoke();
     }
 
-    public class Text : MonoBehaviour
-    {
-        public string text;
-    }
+    public class Text : MonoBehaviour { public string text; }
 }
 
 namespace UnityEngine.Networking

@@ -10,11 +10,7 @@ namespace VRTK
         public void TriggerHapticPulse(ushort strength) => pulses.Add(strength);
     }
 
-    public struct DestinationMarkerEventArgs
-    {
-        public Transform target;
-        public float distance;
-    }
+    public struct DestinationMarkerEventArgs { public Transform target; }
 
     public delegate void DestinationMarkerEventHandler(object sender, DestinationMarkerEventArgs e);
 
@@ -24,7 +20,6 @@ namespace VRTK
         public float pointerLength = 100f;
         public event DestinationMarkerEventHandler DestinationMarkerEnter, DestinationMarkerExit;
         Transform current;
-        float distance;
 
         // Casts along the controller's forward while the beam is active, reports what it comes
         // onto and leaves, and stretches the beam to the hit.
@@ -35,15 +30,13 @@ namespace VRTK
             if (active) Physics.Raycast(new Ray(transform.position, transform.forward), out hit, pointerLength);
             if (hit.transform != current)
             {
-                if (current) DestinationMarkerExit?.Invoke(this, new DestinationMarkerEventArgs { target = current, distance = distance });
+                if (current) DestinationMarkerExit?.Invoke(this, new DestinationMarkerEventArgs { target = current });
                 current = hit.transform;
-                if (current) DestinationMarkerEnter?.Invoke(this, new DestinationMarkerEventArgs { target = current, distance = hit.distance });
+                if (current) DestinationMarkerEnter?.Invoke(this, new DestinationMarkerEventArgs { target = current });
             }
-            distance = hit.distance;
-            if (active) pointerObject.transform.localScale.z = current ? distance : pointerLength;
+            if (active) pointerObject.transform.localScale.z = current ? hit.distance : pointerLength;
         }
     }
 
-    // Makes a screen's canvas take the pointer's input while enabled.
     public class VRTK_UICanvas : MonoBehaviour { }
 }
