@@ -8,7 +8,7 @@ using RodState = PlayerFishingLogic.RodState;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// One test a job of ../shared/JOBS.md, through the example's own builder and a player's input.
+// One test a job, through the example's builder and a player's input.
 public class JobTests
 {
     internal static void Do(params string[] commands) { foreach (string c in commands) Host.Do(c); }

@@ -96,6 +96,18 @@ public class RuleTests
     }
 
     [Fact]
+    public void ReleaseLetsGoOfAHeldFishBeforeAThrowable()
+    {
+        Level();
+        Bite();
+        FishOnIce();
+        Do("point right -1 0 2", "trigger right press", "tutorial hide", "trigger right release", "tutorial show");
+        Do("point right 1 0 2", "trigger right press", "trigger right release");
+        Assert.Equal(0.05f, Find<FishHighlight>().drag);
+        Assert.NotNull(Find<ThrowableObject>());
+    }
+
+    [Fact]
     public void AFishWithNoGotAwayTimeStaysOnAndAnUnknownTextKeyComesBack()
     {
         Level();
