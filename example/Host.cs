@@ -116,7 +116,7 @@ public static class Host
         var line = Add<LineControllerVR>(player);
         object[] common = { "UIObjectPrefab", ui, "canvasPrefab", canvas, "scale", 0.001f, "scene", scene };
         var leftController = Set(Add<VRControllerFishingLeft>(left, common), "controllerActions", Add<VRTK_ControllerActions>(left),
-            "lineController", line, "model", Make("Model", left), "debugCanvas", debug, "teksti", Add<Text>(debug), "handle", Make("Handle", left));
+            "lineController", line, "model", Make("Model", left), "debugCanvas", debug, "handle", Make("Handle", left));
         var rightController = Set(Add<VRControllerFishingRight>(right, common), "controllerActions", Add<VRTK_ControllerActions>(right),
             "tutorialCanvasPrefab", tutorial, "handle", Make("Handle", right),
             "useLure", MakeButton("UseLure", level), "refreshBait", MakeButton("RefreshBait", level));

@@ -26,7 +26,8 @@ public class BackgroundVR : MonoBehaviour
         controllerRight = bg.GetComponent<VRControllerHolder>().controllerRight;
 
         Material skyboxMat = Resources.Load<Material>("VR/VR_Sky");
-        RenderSettings.skybox = Instantiate(skyboxMat);
+        if (skyboxMat && RenderSettings.skybox == skyboxMat)
+            RenderSettings.skybox = Instantiate(skyboxMat);
         StartCoroutine(RotateCameraRig());
     }
 

@@ -76,7 +76,7 @@ public class VRControllerBase : MonoBehaviour
             uiController = uiObject.GetComponent<ControllerUIObjects>();
         }
 
-        // Needs uiController, so UIObjectPrefab must be set. All tooltips start hidden.
+        // All tooltips start hidden.
         InitTooltips();
         InitCanvasObject();
     }
@@ -116,6 +116,8 @@ public class VRControllerBase : MonoBehaviour
     //Set tooltip for controller on/off
     public void SetTooltip(Tooltip tooltip, bool active) {
         GameObject obj = null;
+        if (!uiController)
+            return;
 
         switch (tooltip) {
             case Tooltip.Menu:
@@ -160,8 +162,7 @@ public class VRControllerBase : MonoBehaviour
 
             //If we have controller actions, trigger the controller
             if (controllerActions) {
-                // This pulse is always full strength, whatever strength was passed.
-                controllerActions.TriggerHapticPulse(MAX_VIBRATION_STR);
+                controllerActions.TriggerHapticPulse((ushort)Mathf.Lerp(0, MAX_VIBRATION_STR, strength));
             }
             yield return null;
         }

@@ -140,7 +140,7 @@ public class VRControllerFishingLeft : VRControllerBase
         //Get total accumulated height change
         heightChangeTotal = 0;
         // The sum is the net rise over the window, so moving down and back up cancels out. A lift
-        // pull-up needs more than 20 units of it, the rod down, an idle line and a FishTimer of at
+        // pull-up needs more than 0.2 m of it, the rod down, an idle line and a FishTimer of at
         // least 1.75.
         for (int i = 0; i < ARRAY_SIZE; ++i) {
             heightChangeTotal += heightChange[i];
@@ -148,7 +148,7 @@ public class VRControllerFishingLeft : VRControllerBase
 
         //If the total accumulated height change is above theshold for up and 
         //we're down, pull up (calls PlayerFishingLogic.PullUp())
-        if (heightChangeTotal > 20f && player.MyRodState == PlayerFishingLogic.RodState.Down && !lineController.isBusy) {
+        if (heightChangeTotal > 0.2f && player.MyRodState == PlayerFishingLogic.RodState.Down && !lineController.isBusy) {
             //Check timer
             if (player.FishTimer >= 1.75f) {
                 //Pull up

@@ -301,7 +301,7 @@ public class VRControllerFishingRight : VRControllerBase
         //Get the clickable we're pointing at
         Clickable clickable = e.target.GetComponent<Clickable>();
         // Only the target and its direct parent are searched for a Clickable.
-        if (clickable == null)
+        if (clickable == null && e.target.parent)
             clickable = e.target.parent.GetComponent<Clickable>();
         //If any, set as target
         if (clickable != null) {

@@ -50,7 +50,8 @@ public class VRDrillHandle : MonoBehaviour
 			if(rotationArrow)
 				rotationArrow.SetActive(false);
 
-			meshRenderer.enabled = false;
+			if(meshRenderer)
+				meshRenderer.enabled = false;
 			return;
 		}
 		scene.handle1 = false;

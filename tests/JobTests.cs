@@ -20,10 +20,11 @@ public class JobTests
     internal static string Hint => Host.Controller("left").UI.transform.GetComponentFromChildrenRecursive<TextMesh>().text;
 
     // The level on the main menu; without manual drilling the hole is drilled by itself in 3 s.
-    internal static void Level(bool manualDrilling = false)
+    internal static void Level(bool manualDrilling = false, bool vr = true)
     {
         Host.Build();
         Configure.Instance.ManualDrilling = manualDrilling;
+        Configure.Instance.VR = vr;
         ScreenManager.Instance.PushScene("Lake");
         Engine.RunFrames(manualDrilling ? 3 : 200);
     }
@@ -79,6 +80,7 @@ public class JobTests
             Assert.False(Host.Shown(right.transform, tooltip));
         right.SetTooltip(VRControllerBase.Tooltip.Menu, true);
         Assert.True(Host.Shown(right.transform, "MenuTooltip"));
+        Assert.Null(new GameObject("Bare").AddComponent<VRControllerBase>().UI);
     }
 
     [Fact]
@@ -127,7 +129,7 @@ public class JobTests
     public void LiftingTheRodPullsTheJigUp()
     {
         Level();
-        Do("trigger left press", "frames 130", "move left -0.3 22 0");
+        Do("trigger left press", "frames 130", "move left -0.3 1.3 0");
         Assert.Equal(RodState.Up, Player.MyRodState);
     }
 
@@ -179,6 +181,7 @@ public class JobTests
         FishOnIce();
         Do("point right 1 0 2");
         Assert.True(Shown("Glow"));
+        new GameObject("Wall").AddComponent<BoxCollider>().transform.position = new Vector3(0, 1, 5);
         Do("point right 0 1 5");
         Assert.False(Shown("Glow"));
         Do("point right 1 0 2", "trigger right press");
@@ -252,6 +255,8 @@ public class JobTests
         Assert.False(Find<VRDrillHandle>().GetComponent<Animation>().isPlaying);
         Level();
         Assert.False(Find<VRDrillHandle>().GetComponent<MeshRenderer>().enabled);
+        Level(true, false);
+        Assert.Null(Find<VRDrillHandle>());
     }
 
     [Fact]

@@ -8,27 +8,27 @@ using RodState = PlayerFishingLogic.RodState;
 public class RuleTests
 {
     [Fact]
-    public void RodLiftNeedsMoreThan20InTheWindowTheTimerAndAnIdleLine()
+    public void RodLiftNeedsMoreThan20cmInTheWindowTheTimerAndAnIdleLine()
     {
         Level();
         Player.HookDepth = 0.5f;
         Press();
-        Do("frames 60", "move left -0.3 21.5 0");
+        Do("frames 60", "move left -0.3 1.3 0");
         Assert.Equal(RodState.Down, Player.MyRodState);
         Do("frames 45");
         Assert.Equal(RodState.Up, Player.MyRodState);
         Press();
-        Do("frames 120", "move left -0.3 41.5 0");
+        Do("move left -0.3 0 0", "frames 120", "move left -0.3 0.2 0");
         Assert.Equal(RodState.Down, Player.MyRodState);
-        Do("move left -0.3 42.5 0");
+        Do("move left -0.3 0.3 0");
         Assert.Equal(RodState.Up, Player.MyRodState);
         Press();
-        Do("frames 120", "move left -0.3 53 0", "frames 60", "move left -0.3 64 0");
+        Do("frames 120", "move left -0.3 0.45 0", "frames 60", "move left -0.3 0.6 0");
         Assert.Equal(RodState.Down, Player.MyRodState);
         Press();
         Player.HookDepth = 10;
         Press();
-        Do("frames 120", "move left -0.3 90 0");
+        Do("frames 120", "move left -0.3 1.6 0");
         Assert.Equal(RodState.Down, Player.MyRodState);
     }
 
