@@ -14,7 +14,7 @@ public class VRDrillHandle : MonoBehaviour
 	private bool shouldBlink;
 	private Coroutine blinking;
 	private Vector3 prevPos = Vector3.zero;
-	private Coroutine c;
+	private Coroutine holding;
 	[HideInInspector]
 	public Transform controllerTouchingMe;
 	[SerializeField]
@@ -34,7 +34,7 @@ public class VRDrillHandle : MonoBehaviour
 		blinkAnim = GetComponent<Animation>();
 		// Each handle gets its own copy of the material, so the blink animation never changes the
 		// shared asset or the other handle.
-		myMat = Object.Instantiate<Material>(meshRenderer.sharedMaterial);
+		myMat = Instantiate(meshRenderer.sharedMaterial);
 		meshRenderer.material = myMat;
 	}
 
@@ -63,9 +63,9 @@ public class VRDrillHandle : MonoBehaviour
 	private void PlayBlink()
 	{
 		controllerTouchingMe = null;
-		if(c!=null)
-			StopCoroutine(c);
-		c = null;
+		if(holding!=null)
+			StopCoroutine(holding);
+		holding = null;
 		if(rotationArrow)
 			rotationArrow.SetActive(true);
 		meshRenderer.enabled = true;
@@ -95,13 +95,13 @@ public class VRDrillHandle : MonoBehaviour
 	{
 		if(controllerTouchingMe!=null)
 			return;
-		Transform other1 = other.transform;
+		Transform controller = other.transform;
 		// A controller already holding the other handle cannot also grab this one.
-		if( otherHandle.controllerTouchingMe == other1 )
+		if( otherHandle.controllerTouchingMe == controller )
 			return;
-		if(c==null)
+		if(holding==null)
 		{
-			c = StartCoroutine(HoldingHandle(other1));
+			holding = StartCoroutine(HoldingHandle(controller));
 			meshRenderer.enabled = false;
 			StopBlink();
 		}
@@ -149,8 +149,7 @@ public class VRDrillHandle : MonoBehaviour
 				// distance moved per frame, not an angle.
 				if( prevPos != Vector3.zero )
 				{
-					float distance = Vector3.Distance(controllerTouchingMe.position, prevPos);
-					scene.lowerHandleRotation = distance;
+					scene.lowerHandleRotation = Vector3.Distance(controllerTouchingMe.position, prevPos);
 					scene.lowerHandleTarget = controllerTouchingMe.position;
 				}
 				prevPos = controllerTouchingMe.position;
