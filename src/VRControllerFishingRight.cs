@@ -10,7 +10,7 @@ public class VRControllerFishingRight : VRControllerBase
 {
     private Clickable target;
     private HighlightObject targetHighlight;
-    private VRTK.VRTK_SimplePointer pointer;
+    private VRTK_SimplePointer pointer;
     private FishHighlightPanel panel;
 
     //The controller's tutorial canvas
@@ -222,7 +222,7 @@ public class VRControllerFishingRight : VRControllerBase
             }else
             {
                 //The fish is close, so we'll just use MovePosition to anchor it to our goggles
-                grabbedFish.MovePosition((transform.position + transform.forward * 2.5f - transform.up * 1.8f));
+                grabbedFish.MovePosition(grabFishPosition);
                 grabbedFish.velocity = Vector3.zero;
             }
         }else
@@ -239,8 +239,8 @@ public class VRControllerFishingRight : VRControllerBase
         // Unsigned angle from +x, 0 to 180. The 60 to 120 band keeps presses near the vertical
         // axis: (0.2, 0.9) is about 77 degrees and at the top, so it refreshes bait. Presses
         // within 0.1 of the center height are ignored.
-        float a = Vector2.Angle(new Vector2(e.padX, e.padY), new Vector2(1, 0));
-        if (a > 60 && a < 120) {
+        float angle = Vector2.Angle(new Vector2(e.padX, e.padY), new Vector2(1, 0));
+        if (angle > 60 && angle < 120) {
             if (e.padY > 0.1f) {
                 // Fires the button's click handler directly with a fresh event.
                 refreshBait.OnPointerClick(new UnityEngine.EventSystems.PointerEventData(ScreenManager.Instance.EventSystem));
