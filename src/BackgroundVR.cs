@@ -12,7 +12,7 @@ public class BackgroundVR : MonoBehaviour
     {
         if (RenderSettings.skybox == null)
         {
-            Material skyMat = Resources.Load("VR/VR_Sky") as Material;
+            Material skyMat = Resources.Load<Material>("VR/VR_Sky");
             if (skyMat == null)
                 Debug.LogError("Missing sky material, tried loading VR/VR_Sky");
             else

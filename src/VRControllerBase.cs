@@ -198,7 +198,7 @@ public class VRControllerBase : MonoBehaviour
         canvas.transform.SetParent(transform, true);
         canvas.transform.localPosition = offset;
         canvas.transform.localRotation = Quaternion.Euler(rotation);
-        canvas.gameObject.SetActive(true);
+        canvas.SetActive(true);
         // Uniform scale. If scale is left at 0, the canvas collapses to nothing.
         canvas.transform.localScale = new Vector3(scale, scale, scale);
     }
@@ -213,7 +213,7 @@ public class VRControllerBase : MonoBehaviour
         // when nothing is hit.
         return Physics.Raycast(r, out hit, 200f);
     }
-    public VRTK.VRTK_ControllerActions ControllerActions {
+    public VRTK_ControllerActions ControllerActions {
         get { return controllerActions; }
     }
 }
