@@ -154,15 +154,16 @@ public class VRControllerBase : MonoBehaviour
     //Coroutine that trigger a burst of vibrations for length with strength
     private IEnumerator LongVibration( float length, float strength) {
         strength = Mathf.Clamp01(strength);
+        ushort pulse = (ushort)Mathf.Lerp(0, MAX_VIBRATION_STR, strength);
 
         // Pulses once per frame until length seconds of frame time have passed. A length of zero
         // or less gives no pulse.
         for (float i = 0; i < length; i += Time.deltaTime) {
-            SteamVR_Controller.Input((int)trackedController.controllerIndex).TriggerHapticPulse((ushort)Mathf.Lerp(0, MAX_VIBRATION_STR, strength), EVRButtonId.k_EButton_Axis0);
+            SteamVR_Controller.Input((int)trackedController.controllerIndex).TriggerHapticPulse(pulse, EVRButtonId.k_EButton_Axis0);
 
             //If we have controller actions, trigger the controller
             if (controllerActions) {
-                controllerActions.TriggerHapticPulse((ushort)Mathf.Lerp(0, MAX_VIBRATION_STR, strength));
+                controllerActions.TriggerHapticPulse(pulse);
             }
             yield return null;
         }
